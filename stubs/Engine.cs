@@ -15,6 +15,7 @@ namespace UnityEngine
         public static readonly List<GameObject> Objects = new List<GameObject>();
         public static readonly List<string> Logged = new List<string>();
         public static int Level { get; private set; } = -1;
+        internal static int Frames => frame;
 
         class Routine { public IEnumerator body; public int frame; public double at; }
         static readonly List<Routine> routines = new List<Routine>();

@@ -197,10 +197,23 @@ namespace UnityEngine
         }
     }
 
+    // Clips are blank placeholders, each a second long, in unscaled time.
     public class AudioSource : Component
     {
-        public void Play() => Engine.Log($"sound {name} plays");
-        public void Stop() => Engine.Log($"sound {name} stops");
+        int end;
+        public bool isPlaying => Engine.Frames < end;
+
+        public void Play()
+        {
+            end = Engine.Frames + (int)(1 / Engine.Step);
+            Engine.Log($"sound {name} plays");
+        }
+
+        public void Stop()
+        {
+            end = 0;
+            Engine.Log($"sound {name} stops");
+        }
     }
 
     // Clips are blank placeholders, each a second long.

@@ -110,6 +110,9 @@ public class JobTests
         Assert.DoesNotContain(Hud, Shown);
         Assert.True(Shown("pauseScreen"));
         Assert.False(Radar);
+        float health = Get<Slider>("healthslider").value;
+        Do("frames 50");
+        Assert.Equal(health, Get<Slider>("healthslider").value);
         Do("mainScript.resumeFun");
         Assert.Equal(2, Count("Admob interstitial shown"));
         Assert.Equal(1, Time.timeScale);
@@ -252,6 +255,7 @@ public class JobTests
         InLevel();
         Assert.Equal(0.03f, Pace("touch 120 170"), 4);
         Assert.Equal("walk", Clip);
+        Assert.Equal(1, Count("sound walkSound plays"));
         Assert.Equal(-0.015f, Pace("touch 120 118"), 4);
         Do("touch 165 144");
         Assert.True(Player.yaw > 0);
@@ -264,6 +268,24 @@ public class JobTests
     }
 
     [Fact]
+    public void L10_JoystickFollowsItsFingerAmongOthers()
+    {
+        InLevel();
+        Input.touches.Add(new Touch { position = new Vector2(600, 300), fingerId = 0 });
+        Input.touches.Add(new Touch { position = new Vector2(120, 170), fingerId = 1 });
+        Do("frames 1");
+        Input.touches.RemoveAt(0);
+        float z = Player.position.z;
+        Do("frames 1");
+        Assert.Equal(0.03f, Player.position.z - z, 4);
+        Input.touches.Insert(0, new Touch { position = new Vector2(600, 300), fingerId = 2 });
+        Input.touches.RemoveAt(1);
+        Do("frames 1");
+        Assert.Equal("idle", Clip);
+        Assert.Equal(new Vector3(0.15f, 0.3f, 0), Get<Transform>("controls").position);
+    }
+
+    [Fact]
     public void L11_RunDrainsSliderUntilEmpty()
     {
         InLevel();
@@ -272,6 +294,7 @@ public class JobTests
         Assert.Equal(0.973f, slider.value, 3);
         Assert.Equal(0.12f, Pace("touch 120 170"), 4);
         Assert.Equal("run", Clip);
+        Assert.Equal(1, Count("sound runSound plays"));
         Do("joystick.runup");
         float left = slider.value;
         Do("frames 5");

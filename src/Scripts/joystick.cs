@@ -89,17 +89,26 @@ public class joystick : MonoBehaviour
 
 	void FixedUpdate ()
 	{
+		if (isJoyStickTouched) {
+			touchToWatch = -1;
+			for (int i = 0; i < Input.touchCount; i++) {
+				if (Input.GetTouch (i).fingerId == fingerId) {
+					touchToWatch = i;
+				}
+			}
+		}
 		if (Input.touchCount > 0 && !isJoyStickTouched) {
 			for (int i = 0; i < Input.touchCount; i++) {
 				if (this.GetComponent<GUITexture> () != null) {
 					if (this.GetComponent<GUITexture> ().HitTest (Input.GetTouch (i).position)) {
 						isJoyStickTouched = true;
 						touchToWatch = i;
+						fingerId = Input.GetTouch (i).fingerId;
 						break;
 					}
 				}
 			}
-		} else if (Input.touchCount == 0 && isJoyStickTouched) {
+		} else if (touchToWatch == -1 && isJoyStickTouched) {
 				isJoyStickTouched = false;
 				joyTrans.position = joystickOrigionalpos;
 				touchToWatch = -1;
@@ -140,19 +149,19 @@ public class joystick : MonoBehaviour
 			speed = -0.5f;
 			print ("coming back");
 			runWalkAnim (2);
-            walkSound.Play();
+            if (!walkSound.isPlaying) walkSound.Play();
 		} else if ((distanceSpeed >= .04 && distanceSpeed <= .07) && isrunning == false && isJoyStickTouched == true) {
 			speed = 1;
 			runWalkAnim (0);
-            walkSound.Play();
+            if (!walkSound.isPlaying) walkSound.Play();
 		} else if (isrunning == true && isMovingBackWard == false && isJoyStickTouched == true) {
 			speed = 4f;
 			runWalkAnim (1);
-            runSound.Play();
+            if (!runSound.isPlaying) runSound.Play();
         } else if (distanceSpeed > .07 && isJoyStickTouched == true) {
 			speed = 1;
 			runWalkAnim (1);
-            walkSound.Play();
+            if (!walkSound.isPlaying) walkSound.Play();
 		}
 		return touchedPosition;
 	}

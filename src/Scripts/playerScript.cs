@@ -56,7 +56,7 @@ public class playerScript : MonoBehaviour
 
         if (lf == false)
         {
-            healthbar.value = healthbar.value - 0.0007f;
+            healthbar.value = healthbar.value - 0.035f * Time.deltaTime;
         }
 
         if (healthbar.value == 0)
