@@ -47,7 +47,7 @@ public class joystick : MonoBehaviour
 		joyTrans = transform;
 		joystickOrigionalpos = transform.position;
 		controller1 = player[a].transform.GetComponent<CharacterController>();
-		controller =  (player [a] as Transform).gameObject.GetComponent<CharacterController> ();
+		controller = player [a].gameObject.GetComponent<CharacterController> ();
 		AnimationClipsIdle = new string[] { "idle" , "idle", "idle", "idle" };
 		AnimationClipsWalk = new string[] { "walk" ,"run" , "walk", "Jump","attack" };
 

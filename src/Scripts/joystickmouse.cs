@@ -35,7 +35,7 @@ public class joystickmouse : MonoBehaviour
 
         joyTrans = transform;
         joystickOrigionalpos = transform.position;
-        controller = (player[a] as Transform).gameObject.GetComponent<CharacterController>();
+        controller = player[a].gameObject.GetComponent<CharacterController>();
         AnimationClipsIdle = new string[] { "idle", "idle", "idle", "idle" };
         AnimationClipsWalk = new string[] { "walk", "walk", "walk", "run" };
 
