@@ -119,7 +119,7 @@ public class joystick : MonoBehaviour
 		if (isJoyStickTouched && Input.touchCount > 0) {
 			if (Input.GetTouch (0).position.x < Screen.width) {
 				joyTrans.position = moveJoyStick ();
-				moveHorseWithRotation ();
+				movePlayerWithRotation ();
 			} else {
 				isJoyStickTouched = false;
 				joyTrans.position = joystickOrigionalpos;
@@ -223,7 +223,7 @@ public class joystick : MonoBehaviour
 		player [a].GetComponent<Animation> ().Play (AnimationClipsWalk [animIndexX]);
 	}
 
-	public void moveHorseWithRotation ()
+	public void movePlayerWithRotation ()
     {
 		
 		player [a].Rotate (player [a].up * (joyDelta.z * 30));

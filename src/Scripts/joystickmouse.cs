@@ -102,7 +102,7 @@ public class joystickmouse : MonoBehaviour
             if (Input.mousePosition.x < Screen.width)
             {	//Did not cross screen width
                 joyTrans.position = moveJoyStick();
-                moveHorseWithRotation();
+                movePlayerWithRotation();
             }
             else
             {
@@ -198,7 +198,7 @@ public class joystickmouse : MonoBehaviour
         }
     }
 
-    public void moveHorseWithRotation()
+    public void movePlayerWithRotation()
     {
 
         player[a].Rotate(player[a].up * (joyDelta.z * 30));
