@@ -1,4 +1,4 @@
-// The jobs of shared/JOBS.md, each run through the example's scenes and typed commands.
+// Each job of the menu and the level, run through the example's scenes and typed commands.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -39,10 +39,10 @@ public class JobTests
     static bool[] Locks() => Enumerable.Range(2, 4).Select(n => Shown("lock" + n)).ToArray();
 
     [Fact]
-    public void M1_MenuShowsBanner() => Assert.Equal(1, Count("Admob banner shown"));
+    public void MenuShowsBanner() => Assert.Equal(1, Count("Admob banner shown"));
 
     [Fact]
-    public void M2_M3_PlayThenLevelMode()
+    public void PlayThenLevelMode()
     {
         Do("mainmenuscript.play");
         Assert.True(Shown("levelScreen"));
@@ -54,7 +54,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M4_FinishedLevelsUnlockInMenu()
+    public void FinishedLevelsUnlockInMenu()
     {
         Do("mainmenuscript.selectLevel 1", "mainScript.next", "mainScript.next", "mainScript.home", "frames 1");
         Assert.Equal(new[] { false, false, true, true }, Locks());
@@ -64,7 +64,7 @@ public class JobTests
     [InlineData(0, 0)]
     [InlineData(2, 1)]
     [InlineData(5, 4)]
-    public void M4_LocksHiddenUpToSavedLevel(int saved, int hidden)
+    public void LocksHiddenUpToSavedLevel(int saved, int hidden)
     {
         PlayerPrefs.SetInt("selectedlevel", saved);
         Do("frames 1");
@@ -72,7 +72,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M5_SelectLevelShowsLoadingAndAdThenLoads()
+    public void SelectLevelShowsLoadingAndAdThenLoads()
     {
         Do("mainmenuscript.play", "mainmenuscript.selectLevel 2");
         Assert.Equal(1, Count("loading shown"));
@@ -83,7 +83,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M6_StoreLinks()
+    public void StoreLinks()
     {
         Do("mainmenuscript.moreapps", "mainmenuscript.rateus");
         Assert.Equal(2, Count("sound button plays"));
@@ -92,7 +92,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M7_M8_IdleAndScreenshots()
+    public void IdleAndScreenshots()
     {
         Do("down f", "up f", "down f");
         Assert.Equal("idle", Get<Animation>("Venom").clip);
@@ -102,7 +102,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L1_PauseAndResume()
+    public void PauseAndResume()
     {
         InLevel();
         Do("mainScript.pauseFun");
@@ -122,7 +122,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L2_RestartNextHome()
+    public void RestartNextHome()
     {
         PlayerPrefs.SetInt("selectedlevel", 3);
         InLevel();
@@ -141,7 +141,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L3_MapAndClose()
+    public void MapAndClose()
     {
         InLevel();
         Do("mainScript.map");
@@ -155,7 +155,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L4_OkClosesObjective()
+    public void OkClosesObjective()
     {
         InLevel();
         Do("mainScript.pauseFun", "mainScript.ok");
@@ -165,7 +165,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L5_HealthDrainsToFailureShownOnce()
+    public void HealthDrainsToFailureShownOnce()
     {
         InLevel();
         Get<Slider>("healthslider").value = 0.01f;
@@ -180,7 +180,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L6_PunchHitsZombiesInReachOnce()
+    public void PunchHitsZombiesInReachOnce()
     {
         InLevel();
         Do("playerScript.punch", "playerScript.punch");
@@ -199,7 +199,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L7_L9_PickupsAndFreeHealth()
+    public void PickupsAndFreeHealth()
     {
         InLevel();
         var health = Get<Slider>("healthslider");
@@ -218,7 +218,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L8_CheckpointCompletesLevelASecondLater()
+    public void CheckpointCompletesLevelASecondLater()
     {
         InLevel();
         Do("enter checkpoint");
@@ -233,7 +233,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L14_AmbientSoundsStart()
+    public void AmbientSoundsStart()
     {
         InLevel();
         Do("frames 1");
@@ -250,7 +250,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L10_TouchJoystickWalksTurnsAndReturns()
+    public void TouchJoystickWalksTurnsAndReturns()
     {
         InLevel();
         Assert.Equal(0.03f, Pace("touch 120 170"), 4);
@@ -268,7 +268,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L10_JoystickFollowsItsFingerAmongOthers()
+    public void JoystickFollowsItsFingerAmongOthers()
     {
         InLevel();
         Input.touches.Add(new Touch { position = new Vector2(600, 300), fingerId = 0 });
@@ -286,7 +286,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L11_RunDrainsSliderUntilEmpty()
+    public void RunDrainsSliderUntilEmpty()
     {
         InLevel();
         var slider = Get<Slider>("runslidr");
@@ -306,7 +306,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L12_AttackAndJump()
+    public void AttackAndJump()
     {
         InLevel();
         Do("touch 120 170", "joystick.attack", "frames 1");
@@ -319,7 +319,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L13_MouseJoystick()
+    public void MouseJoystick()
     {
         InLevel();
         Do("mouse down 120 150", "mouse move 120 170", "frames 3");
